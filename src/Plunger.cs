@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Plunger : MonoBehaviour
+{
+    /// <summary>
+    /// Data-only component. Unity serializes the public ID for the Inspector.
+    /// </summary>
+    public int ID;
+}
