@@ -29,9 +29,9 @@ public class MainMenuManager : MonoBehaviour
         }
         else
         {
-            // A first launch stores 101 as the highest level, which unlocks every level button in
-            // level select.
-            PlayerPrefs.SetInt("Current_Highest_Level", 101);
+            // A first launch stores 1 as the highest level, so Play starts level 1 and level
+            // select opens only Level1.
+            PlayerPrefs.SetInt("Current_Highest_Level", 1);
             PlayerPrefs.SetInt("GAME_SAVE", 1);
         }
     }
