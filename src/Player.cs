@@ -29,6 +29,8 @@ public class Player : MonoBehaviour
 
     public FireWorkManager fwm;
 
+    private bool levelFinished;
+
     public LayerMask tapMask;
     public LayerMask clickMask;
 
@@ -110,8 +112,10 @@ public class Player : MonoBehaviour
                 playerGO.GetComponent<Animator>().Play("playerIdle");
 
                 // LEVEL COMPLETION
-                if (GridManager.currentLevel.cm.complete)
+                // Runs once; levelFinished stops a later arrival during the win delay repeating it.
+                if (GridManager.currentLevel.cm.complete && !levelFinished)
                 {
+                    levelFinished = true;
                     // Current_Level rises by one per completion. Highest is only raised up to 100:
                     // finishing level 100 gives Current_Level 101 and leaves highest at 100.
                     PlayerPrefs.SetInt("Current_Level", PlayerPrefs.GetInt("Current_Level") + 1);
