@@ -4,6 +4,7 @@ public class forcefield_destroy : MonoBehaviour {
 	public GameObject ff;
 
 	void OnDestroy () {
+		if (!gameObject.scene.isLoaded) return;
 		Destroy (Instantiate (ff, transform.position, transform.rotation), 2f);
 	}
 	void Start () {

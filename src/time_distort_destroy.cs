@@ -4,6 +4,7 @@ public class time_distort_destroy : MonoBehaviour {
 	public GameObject td;
 	
 	void OnDestroy () {
+		if (!gameObject.scene.isLoaded) return;
 		Destroy (Instantiate (td, transform.position, transform.rotation), 2f);
 	}
 	void Start () {

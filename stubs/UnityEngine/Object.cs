@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -56,6 +57,7 @@ namespace UnityEngine
         }
 
         public GameObject gameObject => this;
+        public Scene scene => new Scene { name = Engine.sceneName };
         public bool activeInHierarchy => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
