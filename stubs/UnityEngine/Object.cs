@@ -57,7 +57,7 @@ namespace UnityEngine
         }
 
         public GameObject gameObject => this;
-        public Scene scene => new Scene { name = Engine.sceneName };
+        public Scene scene => SceneManager.GetActiveScene();
         public bool activeInHierarchy => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)

@@ -4,7 +4,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public bool isLoaded => name == Engine.sceneName && !Engine.unloading;
+        public bool isLoaded => !Engine.unloading;
     }
 
     public static class SceneManager
