@@ -11,7 +11,7 @@ public class LevelSelectManager : MonoBehaviour
     public GameObject LevelSelectPanel;
     public GameObject TitleScreenPanel;
     public GameObject LevelParent;
-    private int currentLevel;
+    private int highestLevel;
     int PAGENUMBER = 1;
     public GameObject loading;
     public GameObject more_btn;
@@ -21,9 +21,9 @@ public class LevelSelectManager : MonoBehaviour
     {
         // Buttons at or past the highest reached level are locked; button i is for level i + 1
         // when buttons are in level order.
-        currentLevel = PlayerPrefs.GetInt("Current_Highest_Level");
+        highestLevel = PlayerPrefs.GetInt("Current_Highest_Level");
         int levelCount = LevelParent.transform.childCount;
-        for(int i = currentLevel; i < levelCount; i++)
+        for(int i = highestLevel; i < levelCount; i++)
         {
             LevelParent.transform.GetChild(i).GetComponent<Button>().interactable = false;
         }  
