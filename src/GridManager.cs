@@ -23,7 +23,7 @@ public class GridManager : MonoBehaviour
         // The matching Level element, its Size and its Id are found separately; the first element
         // with that Id is used each time.
         currentLevel = new Level(
-            doc.Root.Elements("Level").Where(e => (int)e.Attribute("Id") == level).Select(n => n).FirstOrDefault(),
+            doc.Root.Elements("Level").Where(e => (int)e.Attribute("Id") == level).FirstOrDefault(),
             doc.Root.Elements("Level").Where(e => (int)e.Attribute("Id") == level).Select(n => (int)n.Attribute("Size")).FirstOrDefault(),
             doc.Root.Elements("Level").Where(e => (int)e.Attribute("Id") == level).Select(n => (int)n.Attribute("Id")).FirstOrDefault()); 
     }
