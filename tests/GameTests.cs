@@ -11,8 +11,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of the design, through the scenes of example/ and the console's commands, then
-/// the rules that the jobs rest on. Each test has a save file of its own.
+/// Plays the game through the scenes of example/ and the console's commands, then checks the rules
+/// that play rests on. Each test has a save file of its own.
 /// </summary>
 public class GameTests
 {
